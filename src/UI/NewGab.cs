@@ -1,0 +1,91 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using web_scr_02.Classes;
+
+namespace web_scr_02.UI
+{
+    public partial class NewGab : Form
+    {
+        bool valdfolder;
+        Gabinete gab = new Gabinete();
+        bool editmode;
+        public NewGab()
+        {
+            InitializeComponent();
+        }
+        public NewGab(Gabinete g)
+        {
+            InitializeComponent();
+            editmode = true;
+            Text = "Editar Tipo de Entidade";
+            addgabbtn.Text = "Modificar";
+            nomegabbox.Text = g.nome;
+            pastagabbox.Text = g.pasta;
+            gab_ftp_box.Text= g.ftp;
+            gab = g;
+        }
+        private void srchfolderbtn_Click(object sender, EventArgs e)
+        {
+            FolderBrowserDialog fbd = new FolderBrowserDialog();
+            fbd.ShowDialog();
+            pastagabbox.Text = fbd.SelectedPath.ToString();
+        }
+
+        private void addgabbtn_Click(object sender, EventArgs e)
+        {
+            nomegabbox.BackColor = Color.Empty;
+            pastagabbox.BackColor= Color.Empty;
+            bool valid = true;
+            if (nomegabbox.TextLength < 1)
+            {
+                valid = false;
+                nomegabbox.BackColor= Color.LightCoral;
+            }
+            hasWriteAccessToFolder(pastagabbox.Text);
+            if (!valdfolder)
+            {
+                valid= false;
+                pastagabbox.BackColor= Color.LightCoral;
+            }
+            if (valid && !editmode)
+            {
+                string adjusted_ftp=gab_ftp_box.Text.TrimEnd(System.IO.Path.DirectorySeparatorChar).TrimEnd(System.IO.Path.AltDirectorySeparatorChar).TrimStart(System.IO.Path.DirectorySeparatorChar).TrimStart(System.IO.Path.AltDirectorySeparatorChar);
+                Gabinete gab=new Gabinete(nomegabbox.Text,pastagabbox.Text, adjusted_ftp);
+                Databasehelper d=new Databasehelper();
+                d.Insert(gab);
+                Close();
+            }else if (valid && editmode)
+            {
+                string adjusted_ftp = gab_ftp_box.Text.TrimEnd(System.IO.Path.DirectorySeparatorChar).TrimEnd(System.IO.Path.AltDirectorySeparatorChar).TrimStart(System.IO.Path.DirectorySeparatorChar).TrimStart(System.IO.Path.AltDirectorySeparatorChar);
+
+                Gabinete np = new Gabinete(gab.id, nomegabbox.Text, pastagabbox.Text, adjusted_ftp);
+                Databasehelper d = new Databasehelper();
+                d.Edit(np);
+                Close();
+            }
+        }
+
+        private void hasWriteAccessToFolder(string folderPath)
+        {
+            try
+            {
+                // Attempt to get a list of security permissions from the folder. 
+                // This will raise an exception if the path is read only or do not have access to view the permissions. 
+                Directory.GetAccessControl(folderPath);
+                valdfolder=true;
+            }
+            catch (Exception)
+            {
+                valdfolder=false;
+            }
+        }
+
+        private void cancelgabbtn_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+    }
+}
