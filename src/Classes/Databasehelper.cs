@@ -51,6 +51,18 @@ namespace web_scr_02.Classes
                 m_dbConnection.Close();
             }
         }
+        public void Create_Database()
+        {
+            using (SQLiteConnection m_dbConnection = new SQLiteConnection("Data Source=resources.sqlite;Version=3;"))
+            {
+                m_dbConnection.Open();
+                SQLiteCommand sql = new SQLiteCommand("create table Cliente (nif varchar(16) unique, nome varchar(200), password varchar(60), owner int)", m_dbConnection);
+                sql.ExecuteNonQuery();
+                sql = new SQLiteCommand("create table Gabinete (id integer primary key autoincrement, nome varchar(200), pasta varchar(260), ftp varchar(260))", m_dbConnection);
+                sql.ExecuteNonQuery();
+                m_dbConnection.Close();
+            }
+        }
         public void Save_Settings(string useftps_srv, string username_srv, string password_srv, string ftpaddress_srv, string hostpath_srv)
         {
             using (SQLiteConnection m_dbConnection = new SQLiteConnection("Data Source=settings.ini;Version=3;Password=SETTINGS_DB_PASSWORD;"))

@@ -73,9 +73,14 @@ namespace web_scr_02.UI
             try
             {
                 // Attempt to get a list of security permissions from the folder. 
-                // This will raise an exception if the path is read only or do not have access to view the permissions. 
+                // This will raise an exception if the folder is missing or do not have access to view the permissions. 
+                // Mono reads no permissions for any folder: there the folder must exist.
                 Directory.GetAccessControl(folderPath);
                 valdfolder=true;
+            }
+            catch (PlatformNotSupportedException)
+            {
+                valdfolder = Directory.Exists(folderPath);
             }
             catch (Exception)
             {
