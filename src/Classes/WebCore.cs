@@ -492,9 +492,7 @@ namespace web_scr_02.Classes
                     });
                     return;
                 }
-                // The upload name uses the full nif, while the temp file uses the trimmed one, so
-                // the two only match when nif is 9 characters or shorter.
-                var ftpup = new FtpUp(nif + "_" + d_i + "_" + d_f + ".csv", ftp_dest);
+                var ftpup = new FtpUp(nifSanittized + "_" + d_i + "_" + d_f + ".csv", ftp_dest);
             }
             catch (Exception ex)
             {

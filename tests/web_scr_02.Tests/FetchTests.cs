@@ -109,10 +109,10 @@ namespace web_scr_02.Tests
             return v.ToString("F2");
         }
 
-        private async Task<ParseResult> Buscar(TempFolder pasta, string password, string d_i, string d_f, string nifEmitente = "", string ftp_dest = "")
+        private async Task<ParseResult> Buscar(TempFolder pasta, string password, string d_i, string d_f, string nifEmitente = "", string ftp_dest = "", string nif = "123456789")
         {
             portal.WebCore.StatusChanged += (s, e) => estados.Add(e.StatusText);
-            return await portal.WebCore.GrabFromList("123456789", password, d_i, d_f, pasta.Path, ftp_dest, nifEmitente);
+            return await portal.WebCore.GrabFromList(nif, password, d_i, d_f, pasta.Path, ftp_dest, nifEmitente);
         }
 
         private string Csv(TempFolder pasta, string nome = "123456789_2024-01-01_2024-01-31.csv")
@@ -219,7 +219,8 @@ namespace web_scr_02.Tests
         [Fact]
         public async Task Upload_puts_the_csv_on_the_users_server_and_removes_the_temp_file()
         {
-            portal.Escrever(Contribuinte("123456789", "segredo", new[] { Fatura(1, "500100200", "2024-01-05", 100, "C") }));
+            // A NIF over 9 characters is cut to 9 in the file names.
+            portal.Escrever(Contribuinte("123456789012", "segredo", new[] { Fatura(1, "500100200", "2024-01-05", 100, "C") }));
             using (TempFolder pasta = new TempFolder())
             using (FtpServer utilizador = new FtpServer())
             {
@@ -227,7 +228,7 @@ namespace web_scr_02.Tests
                 utilizador.Local("faturas");
                 Directory.CreateDirectory(Path.Combine(utilizador.Dir, "faturas", "gabinete"));
                 Settings.Default.upload = true;
-                ParseResult r = await Buscar(pasta, "segredo", "2024-01-01", "2024-01-31", "", "gabinete");
+                await Buscar(pasta, "segredo", "2024-01-01", "2024-01-31", "", "gabinete", "123456789012");
 
                 Assert.Equal(2, File.ReadAllLines(Path.Combine(utilizador.Dir, "faturas", "gabinete", "123456789_2024-01-01_2024-01-31.csv")).Length);
                 Assert.False(File.Exists(Path.GetTempPath() + "123456789_2024-01-01_2024-01-31.csv"));
