@@ -130,6 +130,7 @@ namespace web_scr_02.UI
             string d_i = data_i_picker.Value.ToString("yyyy-MM-dd");
             string d_f = data_f_picker.Value.ToString("yyyy-MM-dd");
             iniciar_btn.Enabled = false;
+            status_label.Text = "";
             cancelado = false;
             Log("A iniciar o Chrome...");
             webcore = new WebCore();
