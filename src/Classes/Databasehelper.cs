@@ -22,7 +22,7 @@ namespace web_scr_02.Classes
                 {
                     sql.ExecuteNonQuery();
                 }
-                catch (Exception)
+                catch (SQLiteException ex) when (ex.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     MessageBox.Show("Já existe um cliente com o mesmo NIF.");
                 }

@@ -38,6 +38,11 @@ namespace web_scr_02.Classes
 
         private void SplitDate(DateTime start, DateTime end)
         {
+            // A single day cannot be split any further.
+            if (DateTime.Compare(start, end) == 0)
+            {
+                return;
+            }
             TimeSpan ts = (end - start);
             DateTime midInterval = start.AddDays(ts.Days / 2);
             DateTime midInterval_day_after = midInterval.AddDays(1);

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 using web_scr_02.Properties;
 
@@ -48,6 +50,25 @@ namespace web_scr_02.Classes
             Testar(Local(""));
         }
 
+        // The user's password is kept in the user settings encrypted for the current user.
+        public static string Proteger(string password)
+        {
+            return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(password), null, DataProtectionScope.CurrentUser));
+        }
+
+        // A password saved before it was kept encrypted is read as it stands.
+        public static string Desproteger(string guardada)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(guardada), null, DataProtectionScope.CurrentUser));
+            }
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+            {
+                return guardada;
+            }
+        }
+
         private class Ligacao
         {
             public string pasta;
@@ -74,7 +95,7 @@ namespace web_scr_02.Classes
             {
                 pasta = Caminho(Settings.Default.ftpaddress, Settings.Default.hostpath, ftp_dest),
                 username = Settings.Default.username,
-                password = Settings.Default.password,
+                password = Desproteger(Settings.Default.password),
                 ssl = Settings.Default.useftps
             };
         }

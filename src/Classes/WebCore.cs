@@ -201,10 +201,12 @@ namespace web_scr_02.Classes
 
 
                 // Either the normal link or the portal's technical-problem notice ends the wait.
-                // If neither shows up within 15 seconds, Until throws WebDriverTimeoutException
-                // instead of returning false, so the else branch only runs if the lambda could
-                // return false to Until.
-                if (new WebDriverWait(chromeDriver, TimeSpan.FromSeconds(15)).Until(driver =>
+                // If neither shows up within 15 seconds (as after wrong credentials), Until throws
+                // WebDriverTimeoutException, which leads to the else branch.
+                bool verificar;
+                try
+                {
+                    verificar = new WebDriverWait(chromeDriver, TimeSpan.FromSeconds(15)).Until(driver =>
                 {
                     try
                     {
@@ -223,7 +225,13 @@ namespace web_scr_02.Classes
                     return false;
                 }
 
-                ))
+                );
+                }
+                catch (WebDriverTimeoutException)
+                {
+                    verificar = false;
+                }
+                if (verificar)
                     Console.WriteLine("Success: Found 'Verificar Faturas'");
                 else
                 {
@@ -667,8 +675,8 @@ namespace web_scr_02.Classes
         /// <summary>
         /// Waits for the page script variable dadosLinhasDocumento and reads it as JSON. Header
         /// fields are read once and copied into one row per tax line, so a single invoice can add
-        /// several rows. If the variable never appears, the method returns without throwing, so the
-        /// caller still counts the invoice as parsed.
+        /// several rows. If the variable never appears or can't be read, the method throws, so the
+        /// caller does not count the invoice as parsed.
         /// </summary>
         private void ObterFatura(Fatura faturaTabela)
         {
@@ -689,12 +697,12 @@ namespace web_scr_02.Classes
             catch (WebDriverTimeoutException)
             {
                 Console.WriteLine("Timeout: dadosLinhasDocumento not found.");
-                return;
+                throw;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Error retrieving JSON data: " + ex.Message);
-                return;
+                throw;
             }
 
 

@@ -29,9 +29,11 @@ namespace web_scr_02.UI
         }
         private void srchfolderbtn_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog fbd = new FolderBrowserDialog();
-            fbd.ShowDialog();
-            pastagabbox.Text = fbd.SelectedPath.ToString();
+            using (FolderBrowserDialog fbd = new FolderBrowserDialog())
+            {
+                if (fbd.ShowDialog() == DialogResult.OK)
+                    pastagabbox.Text = fbd.SelectedPath.ToString();
+            }
         }
 
         private void addgabbtn_Click(object sender, EventArgs e)

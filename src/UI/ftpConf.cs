@@ -44,7 +44,7 @@ namespace web_scr_02.UI
             }
             if (Properties.Settings.Default.password != "")
             {
-                ftp_pass_bx.Text = Properties.Settings.Default.password;
+                ftp_pass_bx.Text = Classes.FtpUp.Desproteger(Properties.Settings.Default.password);
             }
             // The checkbox is ticked by the designer, so only an explicit false clears it.
             if (Properties.Settings.Default.useftps == false)
@@ -68,7 +68,7 @@ namespace web_scr_02.UI
             Properties.Settings.Default.ftpaddress = addr;
             Properties.Settings.Default.hostpath = path;
             Properties.Settings.Default.username = ftp_user_box.Text;
-            Properties.Settings.Default.password = ftp_pass_bx.Text;
+            Properties.Settings.Default.password = Classes.FtpUp.Proteger(ftp_pass_bx.Text);
             if (ftps_checkbox.Checked == true)
             {
                 Properties.Settings.Default.useftps = true;
@@ -102,7 +102,7 @@ namespace web_scr_02.UI
             string addr = ftp_add_box.Text.Replace("ftp://", "").Replace("FTP://", "").Replace("ftps://", "").Replace("ftpes://", "").TrimEnd(System.IO.Path.DirectorySeparatorChar).TrimEnd(System.IO.Path.AltDirectorySeparatorChar);
             Properties.Settings.Default.ftpaddress = addr;
             Properties.Settings.Default.username = ftp_user_box.Text;
-            Properties.Settings.Default.password = ftp_pass_bx.Text;
+            Properties.Settings.Default.password = Classes.FtpUp.Proteger(ftp_pass_bx.Text);
             if (ftps_checkbox.Checked == true)
             {
                 Properties.Settings.Default.useftps = true;

@@ -243,8 +243,21 @@ namespace web_scr_02.Tests
             portal.Escrever(Contribuinte("123456789", "segredo", new JObject[0]));
             using (TempFolder pasta = new TempFolder())
             {
-                await Assert.ThrowsAnyAsync<Exception>(() => Buscar(pasta, "errada", "2024-01-01", "2024-01-31"));
-                Assert.False(await portal.WebCore.AutenticationResult());
+                // Read on the page after the failed login, before GrabFromList logs out.
+                bool? autenticado = null;
+                WebCore.StatusChangeEventHandler ver = (s, e) => autenticado = autenticado ?? Task.Run(() => portal.WebCore.AutenticationResult()).Result;
+                portal.WebCore.StatusChanged += ver;
+                try
+                {
+                    ParseResult r = await Buscar(pasta, "errada", "2024-01-01", "2024-01-31");
+                    Assert.Equal("Erro na resposta do servidor", r.message);
+                    Assert.Equal(ErrorType.AccessError, r.errorType);
+                    Assert.False(autenticado);
+                }
+                finally
+                {
+                    portal.WebCore.StatusChanged -= ver;
+                }
             }
         }
 

@@ -81,6 +81,14 @@ namespace web_scr_02.Tests
                 Ui.Dialog<NewGab>(() => Ui.Click(main, "editar_gab_btn"), g =>
                 {
                     Assert.Equal("Contabilidade", Ui.Find<TextBox>(g, "nomegabbox").Text);
+                    // Cancelling the folder browser keeps the folder.
+                    using (System.Windows.Forms.Timer cancelar = new System.Windows.Forms.Timer { Interval = 100 })
+                    {
+                        cancelar.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Assembly == typeof(Form).Assembly)?.Close();
+                        cancelar.Start();
+                        Ui.Click(g, "srchfolderbtn");
+                    }
+                    Assert.Equal(pasta.Path, Ui.Find<TextBox>(g, "pastagabbox").Text);
                     Ui.Text(g, "nomegabbox", "Empresas");
                     Ui.Click(g, "addgabbtn");
                 });
@@ -169,6 +177,7 @@ namespace web_scr_02.Tests
                     Ui.Find<CheckBox>(f, "ftps_checkbox").Checked = false;
                     Ui.Click(f, "ftp_acpt_btn");
                 });
+                Assert.NotEqual("pass", Settings.Default.password);
 
                 Ui.Dialog<ftpConf>(() => Ui.Click(main, "ftp_conf_btn"), f =>
                 {
