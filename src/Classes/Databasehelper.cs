@@ -35,7 +35,7 @@ namespace web_scr_02.Classes
             {
                 m_dbConnection.SetPassword("SETTINGS_DB_PASSWORD");
                 m_dbConnection.Open();
-                SQLiteCommand sql = new SQLiteCommand($"create table settings (option varchar(20), value varchar(200))", m_dbConnection);
+                SQLiteCommand sql = new SQLiteCommand("create table settings (option varchar(20), value varchar(200))", m_dbConnection);
                 sql.ExecuteNonQuery();
 
                 sql = new SQLiteCommand("insert into settings (option, value) values ('useftps_srv', 'false')", m_dbConnection);

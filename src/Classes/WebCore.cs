@@ -500,7 +500,7 @@ namespace web_scr_02.Classes
                     });
                     return;
                 }
-                var ftpup = new FtpUp(nifSanittized + "_" + d_i + "_" + d_f + ".csv", ftp_dest);
+                new FtpUp(nifSanittized + "_" + d_i + "_" + d_f + ".csv", ftp_dest);
             }
             catch (Exception ex)
             {
@@ -540,7 +540,7 @@ namespace web_scr_02.Classes
         private void ReduceInterval(ref Stack<Tuple<DateTime, DateTime>> intervals, DateTime dataInicio, DateTime dataFim)
         {
 
-            int halfInterval = (int)Math.Max(dataFim.Subtract(dataInicio).Days / 2, 1);
+            int halfInterval = Math.Max(dataFim.Subtract(dataInicio).Days / 2, 1);
 
             if (DateTime.Compare(dataInicio, dataFim) == 0)
             {
@@ -584,7 +584,7 @@ namespace web_scr_02.Classes
                     file.WriteLine("");
                 }
 
-                var ftpup = new FtpUp(data_registo);
+                new FtpUp(data_registo);
 
                 if (File.Exists(tempFilePath))
                 {

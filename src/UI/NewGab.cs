@@ -32,7 +32,7 @@ namespace web_scr_02.UI
             using (FolderBrowserDialog fbd = new FolderBrowserDialog())
             {
                 if (fbd.ShowDialog() == DialogResult.OK)
-                    pastagabbox.Text = fbd.SelectedPath.ToString();
+                    pastagabbox.Text = fbd.SelectedPath;
             }
         }
 
