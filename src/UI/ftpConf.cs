@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace web_scr_02.UI
 {
     /// <summary>
-    /// Same layout as ftpConf, but for the local host. Values live in Properties.Settings instead
+    /// Same layout as ftpConf_serv, but for the local host. Values live in Properties.Settings instead
     /// of Databasehelper.
     /// </summary>
     public class ftpConf : Form
