@@ -247,7 +247,7 @@ namespace web_scr_02.Classes
         }
         public List<Gabinete> GetGabineteList()
         {
-            List<Gabinete> c = new List<Gabinete>();
+            List<Gabinete> gabinetes = new List<Gabinete>();
             using (SQLiteConnection m_dbConnection = new SQLiteConnection("Data Source=resources.sqlite;Version=3;"))
             {
                 using (SQLiteCommand cmd = new SQLiteCommand("SELECT * FROM Gabinete", m_dbConnection))
@@ -260,21 +260,21 @@ namespace web_scr_02.Classes
                         string nome = (string)reader["nome"];
                         string pasta = (string)reader["pasta"];
                         string ftp = (string)reader["ftp"];
-                        c.Add(new Gabinete(id, nome, pasta, ftp));
+                        gabinetes.Add(new Gabinete(id, nome, pasta, ftp));
 
                     }
                     m_dbConnection.Close();
                 }
             }
-            return c;
+            return gabinetes;
 
         }
-        internal void remove(Gabinete tag)
+        internal void remove(Gabinete gabinete)
         {
             using (SQLiteConnection m_dbConnection = new SQLiteConnection("Data Source=resources.sqlite;Version=3;"))
             {
                 SQLiteCommand cmd = new SQLiteCommand("DELETE FROM Gabinete WHERE id=@id", m_dbConnection);
-                cmd.Parameters.AddWithValue("@id", tag.id.ToString());
+                cmd.Parameters.AddWithValue("@id", gabinete.id.ToString());
                 m_dbConnection.Open();
                 cmd.ExecuteNonQuery();
                 m_dbConnection.Close();

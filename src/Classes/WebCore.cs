@@ -103,9 +103,9 @@ namespace web_scr_02.Classes
             WaitForElement("body");
             // With the implicit wait set, FindElement throws NoSuchElementException rather than
             // returning null, so the null check below never catches a missing button.
-            var acessPageLink = chromeDriver.FindElement(By.XPath("/html/body/div/div/main/div[2]/div[2]/div[1]/div[1]/div/div/button[2]"));
+            var accessPageLink = chromeDriver.FindElement(By.XPath("/html/body/div/div/main/div[2]/div[2]/div[1]/div[1]/div/div/button[2]"));
 
-            if (acessPageLink == null)
+            if (accessPageLink == null)
             {
                 OnStatusChange(new WebCoreStatusEventArgs
                 {
@@ -115,7 +115,7 @@ namespace web_scr_02.Classes
                 result.errorType = ErrorType.AccessError;
                 return result;
             }
-            acessPageLink.Click();
+            accessPageLink.Click();
 
             chromeDriver.FindElement(By.Name("username")).SendKeys(nif);
             chromeDriver.FindElement(By.Name("password")).SendKeys(pass);
@@ -461,11 +461,11 @@ namespace web_scr_02.Classes
         /// </summary>
         public void GuardarFaturaFTP(String nif, String d_i, String d_f, String ftp_dest)
         {
-            string nifSanittized = nif;
+            string nifSanitized = nif;
 
             if (nif.Length > 9)
             {
-                nifSanittized = nif.Substring(0, 9);
+                nifSanitized = nif.Substring(0, 9);
             }
 
             OnStatusChange(new WebCoreStatusEventArgs
@@ -473,7 +473,7 @@ namespace web_scr_02.Classes
                 LabelText = "A enviar para ftp, aguarde..."
             });
 
-            string tempFilePath = Path.GetTempPath() + nifSanittized + "_" + d_i + "_" + d_f + ".csv";
+            string tempFilePath = Path.GetTempPath() + nifSanitized + "_" + d_i + "_" + d_f + ".csv";
 
             Console.WriteLine("Saving csv to: " + tempFilePath);
             try
@@ -491,7 +491,7 @@ namespace web_scr_02.Classes
 
             try
             {
-                if (!NovoRegisto(nifSanittized, d_i, d_f))
+                if (!NovoRegisto(nifSanitized, d_i, d_f))
                 {
                     OnStatusChange(new WebCoreStatusEventArgs
                     {
@@ -500,7 +500,7 @@ namespace web_scr_02.Classes
                     });
                     return;
                 }
-                new FtpUp(nifSanittized + "_" + d_i + "_" + d_f + ".csv", ftp_dest);
+                new FtpUp(nifSanitized + "_" + d_i + "_" + d_f + ".csv", ftp_dest);
             }
             catch (Exception ex)
             {
@@ -509,7 +509,7 @@ namespace web_scr_02.Classes
                     StatusText = "NIF: " + nif + " O upload do ficheiro falhou: " + ex.Message
                 });
 
-                if (!NovoRegisto(nifSanittized, d_i, d_f + "[failed_ftpUp]"))
+                if (!NovoRegisto(nifSanitized, d_i, d_f + "[failed_ftpUp]"))
                 {
                     OnStatusChange(new WebCoreStatusEventArgs
                     {
@@ -738,8 +738,8 @@ namespace web_scr_02.Classes
                 // Amounts come in cents and are cast to int, so a value over Int32.MaxValue cents
                 // would overflow.
                 lf.ValorTotal = toValueSigned((int)linha.valorTotal, (string)linha.indicadorDebitoCredito);
-                lf.TaxaIVA = toValueUnSigned((int)linha.taxaIva);
-                lf.ValorIVA = toValueUnSigned((int)linha.valorIva);
+                lf.TaxaIVA = toValueUnsigned((int)linha.taxaIva);
+                lf.ValorIVA = toValueUnsigned((int)linha.valorIva);
 
                 faturas.Add(lf);
             }
@@ -757,7 +757,7 @@ namespace web_scr_02.Classes
             return v.ToString("F2");
         }
 
-        private string toValueUnSigned(int valor)
+        private string toValueUnsigned(int valor)
         {
             double v = (double)valor / 100;
             return v.ToString("F2");

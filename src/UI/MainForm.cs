@@ -36,11 +36,11 @@ namespace web_scr_02.UI
             cl_listview.Items.Clear();
             foreach (Cliente c in helper.GetClientsList())
             {
-                cl_listview.Items.Add(new ListViewItem(new[] { c.nome, c.nif, Gabinete(c)?.nome ?? "" }) { Tag = c });
+                cl_listview.Items.Add(new ListViewItem(new[] { c.nome, c.nif, GabineteDe(c)?.nome ?? "" }) { Tag = c });
             }
         }
 
-        private Gabinete Gabinete(Cliente c)
+        private Gabinete GabineteDe(Cliente c)
         {
             return gab_list.Find(g => g.id == c.owner);
         }
@@ -145,7 +145,7 @@ namespace web_scr_02.UI
                     Log("NIF: " + c.nif + " " + c.nome);
                     try
                     {
-                        ParseResult r = await webcore.GrabFromList(c.nif, c.password, d_i, d_f, Gabinete(c)?.pasta, Gabinete(c)?.ftp, nif_emitente_box.Text);
+                        ParseResult r = await webcore.GrabFromList(c.nif, c.password, d_i, d_f, GabineteDe(c)?.pasta, GabineteDe(c)?.ftp, nif_emitente_box.Text);
                         Log(r.errorType == ErrorType.None ? "NIF: " + c.nif + " " + r.parsed + " de " + r.total + " faturas obtidas." : r.message);
                     }
                     catch (Exception ex)

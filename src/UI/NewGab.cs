@@ -9,7 +9,7 @@ namespace web_scr_02.UI
 {
     public partial class NewGab : Form
     {
-        bool valdfolder;
+        bool validfolder;
         Gabinete gab = new Gabinete();
         bool editmode;
         public NewGab()
@@ -47,7 +47,7 @@ namespace web_scr_02.UI
                 nomegabbox.BackColor= Color.LightCoral;
             }
             hasWriteAccessToFolder(pastagabbox.Text);
-            if (!valdfolder)
+            if (!validfolder)
             {
                 valid= false;
                 pastagabbox.BackColor= Color.LightCoral;
@@ -63,9 +63,9 @@ namespace web_scr_02.UI
             {
                 string adjusted_ftp = gab_ftp_box.Text.TrimEnd(System.IO.Path.DirectorySeparatorChar).TrimEnd(System.IO.Path.AltDirectorySeparatorChar).TrimStart(System.IO.Path.DirectorySeparatorChar).TrimStart(System.IO.Path.AltDirectorySeparatorChar);
 
-                Gabinete np = new Gabinete(gab.id, nomegabbox.Text, pastagabbox.Text, adjusted_ftp);
+                Gabinete editado = new Gabinete(gab.id, nomegabbox.Text, pastagabbox.Text, adjusted_ftp);
                 Databasehelper d = new Databasehelper();
-                d.Edit(np);
+                d.Edit(editado);
                 Close();
             }
         }
@@ -78,15 +78,15 @@ namespace web_scr_02.UI
                 // This will raise an exception if the folder is missing or do not have access to view the permissions. 
                 // Mono reads no permissions for any folder: there the folder must exist.
                 Directory.GetAccessControl(folderPath);
-                valdfolder=true;
+                validfolder=true;
             }
             catch (PlatformNotSupportedException)
             {
-                valdfolder = Directory.Exists(folderPath);
+                validfolder = Directory.Exists(folderPath);
             }
             catch (Exception)
             {
-                valdfolder=false;
+                validfolder=false;
             }
         }
 
